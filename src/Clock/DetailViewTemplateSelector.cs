@@ -1,3 +1,4 @@
+using NewClock.Data;
 using Xamarin.Forms;
 
 namespace Clock
@@ -7,11 +8,12 @@ namespace Clock
         public DataTemplate Template2 { get; set; }
 
         /// <summary>
-        /// Every item gets Template2 whatever its type, so a null Template2 leaves items without a
+        /// Every item, which must be a CityDetail, gets Template2, so a null Template2 leaves items without a
         /// template.
         /// </summary>
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
+            var details = (CityDetail)item;
            
             return Template2;
 

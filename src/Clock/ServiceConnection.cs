@@ -34,7 +34,7 @@ namespace Clock
 
     public class ServiceConnection
     {
-        string baseURL = "http://clockservice.example/clock/api/ClockInfo";
+        string baseURL = Environment.GetEnvironmentVariable("CLOCK_SERVICE_URL") ?? "http://clockservice.example/clock/api/ClockInfo";
         public ServiceConnection()
         {
         }
