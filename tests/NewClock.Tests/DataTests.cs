@@ -29,15 +29,17 @@ namespace NewClock.Tests
             {
                 FileHelper.SaveData("[{\"ID\":18,\"CN\":\"Nepal\",\"CT\":\"Kathmandu\",\"ZN\":\"Asia/Kathmandu\"}," +
                                     "{\"ID\":90,\"CN\":\"Nowhere\",\"CT\":\"Atlantis\",\"ZN\":\"Atlantis/Lost\"}]");
-                var page = new DetailView(DateTime.UtcNow);
+                var since = DateTime.UtcNow;
+                var page = new DetailView(since);
                 page.SendAppearing();
-                var zone = TimeZoneInfo.FindSystemTimeZoneById("Asia/Kathmandu");
-                var local = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, zone);
                 var rows = FormsPlatform.Rows(TestHost.List(page));
 
                 Assert.Equal("World Clock - Detail", page.Title);
-                Assert.Equal(new[] { "", "Kathmandu", "Nepal", local.ToString("dd MMM yyyy hh:mm tt"), "Time Zone", zone.StandardName,
-                                     "UTC Miniutes ", "345", local.ToString("HH:mm") }, rows[0]);
+                Assert.Equal(new[] { "", "Kathmandu", "Nepal" }, rows[0].Take(3));
+                Assert.Contains(rows[0][3], TestHost.LocalTimes(since, "Asia/Kathmandu", "dd MMM yyyy hh:mm tt"));
+                Assert.Equal(new[] { "Time Zone", TimeZoneInfo.FindSystemTimeZoneById("Asia/Kathmandu").StandardName, "UTC Miniutes ", "345" },
+                             rows[0].Skip(4).Take(4));
+                Assert.Contains(rows[0][8], TestHost.LocalTimes(since, "Asia/Kathmandu", "HH:mm"));
                 Assert.Equal("Atlantis", rows[1][1]);
                 Assert.Equal("Error", rows[1].Last());
             }

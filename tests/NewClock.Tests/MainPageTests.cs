@@ -14,14 +14,12 @@ namespace NewClock.Tests
 {
     public class MainPageTests
     {
-        static string LocalTime(string zone, string format) =>
-            TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, TimeZoneInfo.FindSystemTimeZoneById(zone)).ToString(format);
-
         [Fact]
         public void FirstStartShowsAndSavesTheDefaultCitiesWithTheirTimeNow()
         {
             using (var host = new TestHost())
             {
+                var since = DateTime.UtcNow;
                 var app = new App();
                 app.SendStart();
                 var navigation = (NavigationPage)app.MainPage;
@@ -38,15 +36,15 @@ namespace NewClock.Tests
                 for (var i = 0; i < defaults.Count; i++)
                 {
                     Assert.Equal(defaults[i].CN, rows[i][1]);
-                    Assert.Equal(LocalTime(defaults[i].ZN, "dd MMM yyyy"), rows[i][2]);
-                    Assert.Equal(LocalTime(defaults[i].ZN, "HH:mm"), rows[i][3]);
+                    Assert.Contains(rows[i][2], TestHost.LocalTimes(since, defaults[i].ZN, "dd MMM yyyy"));
+                    Assert.Contains(rows[i][3], TestHost.LocalTimes(since, defaults[i].ZN, "HH:mm"));
                 }
 
                 // The rows tick on while the page is shown.
                 var clock = ((IEnumerable<ClockMaster>)TestHost.List(navigation.CurrentPage).ItemsSource).First();
                 clock.Time = "stale";
                 Assert.True(host.Platform.Run(TimeSpan.FromSeconds(3), () => clock.Time != "stale"));
-                var hour = int.Parse(LocalTime(defaults[0].ZN, "HH"));
+                var hour = int.Parse(TestHost.LocalTimes(DateTime.UtcNow, defaults[0].ZN, "HH")[0]);
                 Assert.Equal(hour >= 6 && hour < 18 ? "Orange" : "DarkBlue", clock.ColorIndicator);
             }
         }
@@ -66,12 +64,15 @@ namespace NewClock.Tests
                 Assert.True(host.Platform.Run(TimeSpan.FromSeconds(30)));
                 Assert.Equal(new[] { "Auckland" }, picker.Items);
 
+                var since = DateTime.UtcNow;
                 picker.SelectedIndex = 0;
                 Assert.True(host.Platform.Run(TimeSpan.FromSeconds(30)));
                 var saved = JsonConvert.DeserializeObject<List<CityDetail>>(FileHelper.ReadData());
                 Assert.Equal(new[] { 1, 2, 3, 4, 27 }, saved.Select(c => c.ID));
                 var row = FormsPlatform.Rows(TestHost.List(page)).Last();
-                Assert.Equal(new[] { "Auckland", "New Zealand", LocalTime("Pacific/Auckland", "dd MMM yyyy"), LocalTime("Pacific/Auckland", "HH:mm") }, row);
+                Assert.Equal(new[] { "Auckland", "New Zealand" }, row.Take(2));
+                Assert.Contains(row[2], TestHost.LocalTimes(since, "Pacific/Auckland", "dd MMM yyyy"));
+                Assert.Contains(row[3], TestHost.LocalTimes(since, "Pacific/Auckland", "HH:mm"));
 
                 // A city already saved is not added twice; an empty search brings the bundled list back.
                 picker.ItemsSource = JsonHelper.GetAllCity();

@@ -56,6 +56,13 @@ namespace NewClock.Tests
             return (NavigationPage)app.MainPage;
         }
 
+        /// <summary>
+        /// The zone's local time, formatted, at since and now: a screen filled in between shows one of them.
+        /// </summary>
+        public static string[] LocalTimes(DateTime since, string zone, string format) =>
+            new[] { since, DateTime.UtcNow }.Select(t =>
+                TimeZoneInfo.ConvertTimeFromUtc(t, TimeZoneInfo.FindSystemTimeZoneById(zone)).ToString(format)).ToArray();
+
         public static ListView List(Page page) => FormsPlatform.Walk(page).OfType<ListView>().Single();
 
         public void Dispose()
