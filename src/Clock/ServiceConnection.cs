@@ -136,9 +136,8 @@ namespace Clock
 
         public async Task<ServiceResponse> GetCities(string search)
         {
-            // search is inserted unescaped, so spaces, "&" or "#" in the text change the query
-            // string the service sees.
-            string getURL = String.Format("{0}?search={1}", baseURL, search);
+            // search is escaped, so spaces, "&" or "#" in the text reach the service as typed.
+            string getURL = String.Format("{0}?search={1}", baseURL, Uri.EscapeDataString(search));
             try
             {
                 using (var client = new HttpClient())
