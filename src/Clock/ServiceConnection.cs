@@ -43,9 +43,8 @@ namespace Clock
         {
             GoogleAPIResponse svcResponse = new GoogleAPIResponse();
             ClockInputEntitiy objClockInputEntitiy = new ClockInputEntitiy() { DeviceID = "", AppID = 0, ID = Id, TimeStamp = timeStamp };
-            string j = JsonConvert.SerializeObject(objClockInputEntitiy);
-            ServiceConnection obj = new ServiceConnection();
-            var result = await obj.GetTimePost(j);
+            string json = JsonConvert.SerializeObject(objClockInputEntitiy);
+            var result = await GetTimePost(json);
             // Only status "100" counts as success; the payload in Data is itself a JSON string and
             // needs a second deserialization.
             if (result.Status == "100")
@@ -92,11 +91,9 @@ namespace Clock
         public async Task<GoogleAPIResponse> GetTime_Service(int Id, string timeStamp)
         {
             GoogleAPIResponse svcResponse = new GoogleAPIResponse();
-           
-            ServiceConnection obj = new ServiceConnection();
             // int.Parse throws on a null, empty or non-numeric timeStamp and on values outside the
             // int range; that exception is not caught here.
-            var result = await obj.GetTime_ServiceGet(Id,int.Parse( timeStamp));
+            var result = await GetTime_ServiceGet(Id,int.Parse( timeStamp));
             if (result.Status == "100")
             {
                 svcResponse = JsonConvert.DeserializeObject<GoogleAPIResponse>(result.Data);
