@@ -19,7 +19,7 @@ namespace NewClock.Helpers
         public static void SaveData(string text)
         {
             var folder = "";
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             else
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
@@ -33,7 +33,7 @@ namespace NewClock.Helpers
         public static string ReadData()
         {
             var folder = "";
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             else
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);

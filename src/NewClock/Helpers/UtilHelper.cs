@@ -141,7 +141,7 @@ namespace NewClock.Helpers
         {
             try
             {
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                     await Launcher.OpenAsync(new Uri("https://play.google.com/store/apps/details?id=" + AppInfo.PackageName));
             }
             catch
