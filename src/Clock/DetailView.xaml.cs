@@ -42,14 +42,14 @@ namespace Clock
                 Title = "World Clock - Detail";
                 PopulateList();
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
         private void PopulateList()
         {
             // A null or "null" payload gives a null list, and the constructor below then throws.
-            var l1 = JsonConvert.DeserializeObject<List<CityDetail>>(FileHelper.ReadData());
-            appList = new ObservableCollection<CityDetail>(l1);
+            var saved = JsonConvert.DeserializeObject<List<CityDetail>>(FileHelper.ReadData());
+            appList = new ObservableCollection<CityDetail>(saved);
             foreach (var item in appList)
             {
                 // Items with no zone id keep whatever date and time they were saved with.
@@ -58,10 +58,10 @@ namespace Clock
                     try
                     {
                         var tzi = TimeZoneInfo.FindSystemTimeZoneById(item.ZN);
-                        var centenialTime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, tzi);
+                        var localTime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, tzi);
                        
-                        item.CurrDate = $"{centenialTime.ToString("dd MMM yyyy hh:mm tt")}";
-                        item.CurrTime =  $"{centenialTime.ToString("HH:mm") }";
+                        item.CurrDate = localTime.ToString("dd MMM yyyy hh:mm tt");
+                        item.CurrTime = localTime.ToString("HH:mm");
                         item.DisplayName = tzi.StandardName;
                         // Standard offset only, ignoring daylight saving; e.g. UTC+5:30 gives
                         // "330".
