@@ -6,7 +6,7 @@ namespace NewClock.Helpers
 {
     public class FileHelper
     {
-        private static string TestFileName = "myCIty.txt";
+        private static string CityFileName = "myCIty.txt";
 
         public FileHelper()
         {
@@ -23,7 +23,7 @@ namespace NewClock.Helpers
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             else
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            File.WriteAllText(Path.Combine(folder, TestFileName), text);
+            File.WriteAllText(Path.Combine(folder, CityFileName), text);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace NewClock.Helpers
             else
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             // Must match the path built in SaveData, or saved data is never found.
-            var filePath = Path.Combine(folder, TestFileName);
+            var filePath = Path.Combine(folder, CityFileName);
             if (File.Exists(filePath))
                 return File.ReadAllText(filePath);
             return "";
